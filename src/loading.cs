@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class loading : MonoBehaviour
+{
+	void Start ()
+	{
+		Application.LoadLevelAsync("mainmenu");
+	}
+}

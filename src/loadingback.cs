@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class loadingback : MonoBehaviour
+{
+	void Start ()
+	{
+		Application.LoadLevelAsync("basicmenu");
+	}
+}
