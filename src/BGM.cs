@@ -30,7 +30,7 @@ public class BGM : MonoBehaviour {
     }
 
     public static void Log(string name) {
-
+        Debug.Log(name);
     }
 
 

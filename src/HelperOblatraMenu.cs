@@ -100,6 +100,7 @@ public static class HelperOblatraMenu
 
     public static void DebugTrace(string debugString)
     {
+        if (DEBUG) Debug.Log(debugString);
     }
 
     /// <summary>

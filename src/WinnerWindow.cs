@@ -15,6 +15,9 @@ public class WinnerWindow : MonoBehaviour
     void Awake()
     {
         myWinner = this.gameObject;
+        WinnerText = HelperOblatraMenu.FindInChildren(this.gameObject, "WinnerText");
+        audioSource = this.gameObject.AddComponent<AudioSource>();
+        sound = Resources.Load("correct_answer") as AudioClip;
         // Starts hidden; the window appears only when other code activates it through myWinner.
         this.gameObject.SetActiveRecursively(false);
     }

@@ -217,7 +217,7 @@ public class bufferme : MonoBehaviour {
 
 
     /// <summary>
-    /// AES in CBC mode with PKCS7 padding. The output is Base64. The key is cut to 16 UTF-8
+    /// AES in CBC mode with a fixed zero IV, shared with Decrypt, and PKCS7 padding. The output is Base64. The key is cut to 16 UTF-8
     /// characters, which gives a 128-bit key.
     /// </summary>
     public static string Encrypt(string toEncrypt)
@@ -243,6 +243,7 @@ public class bufferme : MonoBehaviour {
 
 		rDel.Key = keyArray;
 		rDel.Mode = CipherMode.CBC;
+		rDel.IV = new byte[16];
 		rDel.Padding = PaddingMode.PKCS7;
 
 		// Create the encryptor from this instance
@@ -255,7 +256,7 @@ public class bufferme : MonoBehaviour {
 		return Convert.ToBase64String(cipherArray, 0, cipherArray.Length);
 	}
 	/// <summary>
-	/// Must use the same key, mode and padding as Encrypt. Input that is not valid Base64 makes
+	/// Must use the same key, IV, mode and padding as Encrypt. Input that is not valid Base64 makes
 	/// FromBase64String throw.
 	/// </summary>
 	public static string Decrypt(string toDecrypt)
@@ -280,6 +281,7 @@ public class bufferme : MonoBehaviour {
 		RijndaelManaged rDel = new RijndaelManaged();
 		rDel.Key = keyArray;
 		rDel.Mode = CipherMode.CBC;
+		rDel.IV = new byte[16];
 		rDel.Padding = PaddingMode.PKCS7;
 
 		// Create a decrytor from this instance

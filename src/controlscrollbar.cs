@@ -278,6 +278,7 @@ if (Input.GetMouseButtonDown(0))
 	
 public void KillMyRoutines()
 {
+StopAllCoroutines();
 }	
 		
     /// <summary>

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh launch with a fresh PlayerPrefs file, the default device settings
+/// and no network (requests go to a closed local port), and drives the host's own scenes and commands.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected readonly StringWriter output = new StringWriter();
+	readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".prefs.json");
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
+		Environment.SetEnvironmentVariable("GAME_LOCALE", null);
+		Environment.SetEnvironmentVariable("GAME_PACKAGES", null);
+		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", null);
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+		Engine.Out = output;
+		Screen.width = 1280;
+		Screen.height = 800;
+	}
+
+	protected static void Launch(string scene) { Commands.Launch(scene); }
+
+	/// <summary>Host commands, one a line.</summary>
+	protected static void Run(string commands)
+	{
+		foreach (string line in commands.Split('\n'))
+			Commands.Execute(line);
+	}
+
+	protected static string Show() { return Commands.Show(); }
+
+	/// <summary>Splash, island and the menu's launch sequence, as a player sees them.</summary>
+	protected static void LaunchToMenu()
+	{
+		Launch("splash");
+		Run("wait 8");
+		Assert.Equal("basicmenu", Engine.loadedScene);
+	}
+
+	protected static GameObject Find(string name, int n = 1) { return Commands.Find(name, n); }
+
+	public void Dispose()
+	{
+		Engine.Out = Console.Out;
+		File.Delete(prefs);
+	}
+}
