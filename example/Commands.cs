@@ -1,8 +1,10 @@
 // The host's commands, one a line (# starts a comment): wait SECONDS, tap NAME [N], drag NAME DX DY,
 // type TEXT, key back, pause, resume, send NAME METHOD, screen W H, show.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -10,24 +12,31 @@ namespace Host
 {
 	public static class Commands
 	{
+		static Dictionary<FieldInfo, object> firstValues;
+
 		/// <summary>
-		/// A fresh launch, as a new process would be: the scripts' static fields back to their first
-		/// values, every scene registered, the first one loaded and its first frame run.
+		/// A fresh launch, as a new process would be: the scripts' static fields back to the values
+		/// they had at the first launch, every scene registered, the first one loaded and its first
+		/// frame run.
 		/// </summary>
 		public static void Launch(string scene)
 		{
 			Scenes.Register();
 			Engine.Reset();
-			foreach (Type type in typeof(BGM).Assembly.GetTypes())
+			if (firstValues == null)
 			{
-				if (type.IsGenericTypeDefinition)
-					continue;
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (!f.IsLiteral && !f.IsInitOnly)
-						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (type.TypeInitializer != null)
-					type.TypeInitializer.Invoke(null, null);
+				firstValues = new Dictionary<FieldInfo, object>();
+				foreach (Type type in typeof(BGM).Assembly.GetTypes())
+					if (!type.IsGenericTypeDefinition)
+					{
+						RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+						foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+							if (!f.IsLiteral && !f.IsInitOnly)
+								firstValues[f] = f.GetValue(null);
+					}
 			}
+			foreach (KeyValuePair<FieldInfo, object> first in firstValues)
+				first.Key.SetValue(null, first.Value);
 			Application.LoadLevel(scene);
 			Engine.Frame();
 		}
@@ -94,7 +103,7 @@ namespace Host
 			Frames(2);
 		}
 
-		/// <summary>Press on the object, move by dx, dy pixels over ten frames, release.</summary>
+		/// <summary>Press on the object, move by dx, dy pixels over ten frames, releasing on the last.</summary>
 		public static void Drag(string name, float dx, float dy)
 		{
 			GameObject go = Find(name, 1);
@@ -109,9 +118,9 @@ namespace Host
 			for (int i = 0; i < 10; i++)
 			{
 				Input.mousePosition += new Vector3(dx / 10, dy / 10, 0);
+				Input.mouseUp = i == 9;
 				Frames(1);
 			}
-			Input.mouseUp = true;
 			Frames(1);
 		}
 
