@@ -92,10 +92,13 @@ namespace Host
 		{
 			GameObject go = Find(name, n);
 			if (go == null)
-			{
 				Engine.Out.WriteLine("no active " + name);
-				return;
-			}
+			else
+				Tap(go);
+		}
+
+		public static void Tap(GameObject go)
+		{
 			Input.mousePosition = ScreenPoint(go);
 			Input.mouseDown = true;
 			Frames(1);
