@@ -52,7 +52,7 @@ namespace Host
 				case "wait": Engine.Run(Number(words[1])); break;
 				case "tap": Tap(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
 				case "drag": Drag(words[1], Number(words[2]), Number(words[3])); break;
-				case "type": Type(line.Trim().Substring(5)); break;
+				case "type": Type(words.Length > 1 ? line.Trim().Substring(5) : ""); break;
 				case "key": Input.backUp = words[1] == "back"; Frames(1); break;
 				case "pause": Engine.Pause(true); break;
 				case "resume": Engine.Pause(false); break;
@@ -127,7 +127,7 @@ namespace Host
 			Frames(1);
 		}
 
-		/// <summary>The open keyboard gets the text and closes, as when Done is pressed.</summary>
+		/// <summary>The open keyboard gets the text, then closes, as when Done is pressed.</summary>
 		public static void Type(string text)
 		{
 			iPhoneKeyboard keyboard = iPhoneKeyboard.current;
@@ -137,8 +137,9 @@ namespace Host
 				return;
 			}
 			keyboard.text = text;
-			keyboard.active = false;
 			Frames(1);
+			keyboard.active = false;
+			Frames(2);
 		}
 
 		/// <summary>The active objects as an indented tree, then the GUI labels of the last frame.</summary>

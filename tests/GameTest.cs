@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -48,7 +49,27 @@ public abstract class GameTest : IDisposable
 
 	protected static GameObject Find(string name, int n = 1) { return Commands.Find(name, n); }
 
-	public void Dispose()
+	/// <summary>Turns two cards, waiting for each flip.</summary>
+	protected static void TapCards(GameObject a, GameObject b)
+	{
+		Commands.Tap(a);
+		Run("wait 0.4");
+		Commands.Tap(b);
+		Run("wait 0.4");
+	}
+
+	/// <summary>Finds every pair of the easy board, until the winner window shows.</summary>
+	protected static void FinishEasyRound()
+	{
+		foreach (IGrouping<string, Transform> pair in Find("easyboard").transform.Cast<Transform>().GroupBy(c => c.name).ToList())
+		{
+			TapCards(pair.First().gameObject, pair.Last().gameObject);
+			Run("wait 0.6");
+		}
+		Run("wait 1");
+	}
+
+	public virtual void Dispose()
 	{
 		Engine.Out = Console.Out;
 		File.Delete(prefs);

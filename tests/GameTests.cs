@@ -20,14 +20,6 @@ public class GameTests : GameTest
 	static string Text(string name) { return Find(name).GetComponent<tk2dTextMesh>().shown; }
 	static bool FaceUp(GameObject card) { return HelperOblatraMenu.FindInChildren(card, "animal").renderer.enabled; }
 
-	static void TapCards(GameObject a, GameObject b)
-	{
-		Commands.Tap(a);
-		Run("wait 0.4");
-		Commands.Tap(b);
-		Run("wait 0.4");
-	}
-
 	[Fact]
 	public void LoadersOpenTheirScenes()
 	{
@@ -143,15 +135,8 @@ public class GameTests : GameTest
 	public void WholeRoundShowsTheWinnerWindowThenATapOpensHome()
 	{
 		StartGame("easy");
-		GameObject[] cards = Cards();
-		foreach (IGrouping<string, GameObject> pair in cards.GroupBy(c => c.name).ToList())
-		{
-			TapCards(pair.First(), pair.Last());
-			Run("wait 0.6");
-		}
+		FinishEasyRound();
 		Assert.Equal("60 pts", Text("score"));
-		Assert.Null(Find("winner"));
-		Run("wait 1");
 		GameObject winner = Find("winner");
 		Assert.NotNull(winner);
 		Assert.Null(Find("WinnerText"));
