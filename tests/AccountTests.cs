@@ -181,4 +181,25 @@ public class AccountTests : GameTest
 		Assert.Equal(2, server.scores.Count);
 		Assert.Contains("finished=2", server.scores[1]);
 	}
+
+	[Fact]
+	public void QueueSendsTheOldestFirstAndKeepsARecordTheServerRefuses()
+	{
+		LaunchToMenu();
+		LogIn("parent@example.com", "secret1");
+		string token = bufferme.GetToken();
+		bufferme.BufferCode("child_id;c-11;score;1");
+		bufferme.BufferCode("child_id;c-12;score;2");
+		Run("wait 3");
+		Assert.Single(server.scores);
+		Assert.Equal("m-1001 child_id=c-11&score=1", server.scores[0]);
+		bufferme.SetTokens("revoked", bufferme.GetRefresh());
+		Run("wait 3");
+		Assert.Single(server.scores);
+		Assert.Contains("SENDING FAILED : 401 Unauthorized", Engine.labels[0]);
+		bufferme.SetTokens(token, bufferme.GetRefresh());
+		Run("wait 3");
+		Assert.Equal("m-1001 child_id=c-12&score=2", server.scores[1]);
+		Assert.Equal(PlayerPrefs.GetInt("parent@example.combufferme_end"), PlayerPrefs.GetInt("parent@example.combufferme_start"));
+	}
 }

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", null);
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
 		Engine.Out = output;
+		Engine.Reset();
 		Screen.width = 1280;
 		Screen.height = 800;
 	}
