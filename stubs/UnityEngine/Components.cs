@@ -106,8 +106,6 @@ namespace UnityEngine
 			float distance = b.center.z - e.z - ray.origin.z;
 			if (System.Math.Abs(ray.origin.x - b.center.x) > e.x || System.Math.Abs(ray.origin.y - b.center.y) > e.y || distance > maxDistance || b.center.z + e.z < ray.origin.z)
 				return false;
-			hit.point = new Vector3(ray.origin.x, ray.origin.y, b.center.z - e.z);
-			hit.distance = distance;
 			return true;
 		}
 	}

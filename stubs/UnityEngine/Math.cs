@@ -126,8 +126,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Mathf

@@ -36,7 +36,6 @@ namespace UnityEngine
 		public string text = string.Empty;
 		/// <summary>null on success, "code reason" for an HTTP error, else the failure's message.</summary>
 		public string error;
-		public bool isDone { get { return true; } }
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }

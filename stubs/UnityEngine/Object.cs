@@ -39,10 +39,9 @@ namespace UnityEngine
 		/// <summary>Copies the whole hierarchy; behaviours get fresh instances with their public fields copied.</summary>
 		public static Object Instantiate(Object original)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			GameObject copy = Copy(source, null);
+			GameObject copy = Copy((GameObject)original, null);
 			Engine.Refresh();
-			return original is GameObject ? (Object)copy : copy.GetComponent(original.GetType());
+			return copy;
 		}
 
 		static GameObject Copy(GameObject source, Transform parent)
@@ -79,7 +78,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeFlag; } }
 		public bool active { get { return activeFlag; } set { SetActive(value); } }
 		public bool activeInHierarchy
