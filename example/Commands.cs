@@ -169,7 +169,17 @@ namespace Host
 				sb.Append(" texture ").Append(renderer.material.mainTexture.name);
 			if (renderer != null && !renderer.enabled)
 				sb.Append(" hidden");
-			sb.Append(' ').Append(go.transform.position).AppendLine();
+			float alpha = sprite != null ? sprite.color.a : text != null ? text.color.a : renderer != null ? renderer.material.color.a : 1;
+			if (alpha < 1)
+				sb.Append(" alpha ").Append(alpha.ToString("0.00", CultureInfo.InvariantCulture));
+			AudioSource audio = go.audio;
+			if (audio != null && audio.isPlaying)
+				sb.Append(" plays ").Append(audio.clip.name).Append(" volume ").Append(audio.volume.ToString("0.00", CultureInfo.InvariantCulture));
+			sb.Append(' ').Append(go.transform.position);
+			Vector3 angles = go.transform.rotation.eulerAngles;
+			if (angles.ToString() != Vector3.zero.ToString())
+				sb.Append(" rotation ").Append(angles);
+			sb.AppendLine();
 			foreach (Transform child in go.transform)
 				Show(sb, child.gameObject, indent + "  ");
 		}

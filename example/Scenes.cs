@@ -73,7 +73,9 @@ namespace Host
 		{
 			MainCamera();
 			GameObject music = Make("BGM");
-			music.AddComponent<AudioSource>().clip = new AudioClip { name = "music" };
+			AudioSource source = music.AddComponent<AudioSource>();
+			source.clip = new AudioClip { name = "music" };
+			source.loop = true;
 			music.AddComponent<BGM>();
 			Make("analytics").AddComponent<EasyAnalyticsExample>();
 			Make("splashloader").AddComponent<chargeSplash>();

@@ -217,8 +217,8 @@ public class bufferme : MonoBehaviour {
 
 
     /// <summary>
-    /// AES in CBC mode with a fixed zero IV, shared with Decrypt, and PKCS7 padding. The output is Base64. The key is cut to 16 UTF-8
-    /// characters, which gives a 128-bit key.
+    /// AES in CBC mode with a fixed zero IV, shared with Decrypt, and PKCS7 padding. The output
+    /// is Base64. The key is cut to 16 UTF-8 characters, which gives a 128-bit key.
     /// </summary>
     public static string Encrypt(string toEncrypt)
     {

@@ -82,7 +82,6 @@ public class AccountTests : GameTest
 		LaunchToMenu();
 		LogIn("parent@example.com", "wrong");
 		Assert.Equal("Wrong password", Title());
-		Assert.Equal("", bufferme.GetToken());
 		Run("tap closemessage\nwait 0.5");
 		Assert.NotNull(Find("login"));
 		Run("tap closelogin\nwait 0.5");

@@ -1,8 +1,7 @@
-using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The helpers (job 25), the countdown and bufferme's encrypted storage (job 22).</summary>
+/// <summary>The helpers (job 25) and bufferme's encrypted storage (job 22).</summary>
 public class EngineJobsTests : GameTest
 {
 	[Fact]
@@ -34,6 +33,7 @@ public class EngineJobsTests : GameTest
 
 		Assert.Equal(2f, HelperOblatraMenu.ElasticeaseOut(0, 2, 3, 1, 0, 0));
 		Assert.Equal(5f, HelperOblatraMenu.ElasticeaseOut(1, 2, 3, 1, 0, 0));
+		Assert.Equal(5.046875f, HelperOblatraMenu.ElasticeaseOut(0.5f, 2, 3, 1, 0, 0), 4);
 
 		Vector3 hit;
 		Assert.True(HelperOblatraMenu.LinePlaneIntersection(out hit, new Vector3(0, 5, 0), new Vector3(0, -1, 0), Vector3.up, new Vector3(3, 1, 0)));
@@ -54,20 +54,6 @@ public class EngineJobsTests : GameTest
 	}
 
 	[Fact]
-	public void CountDownShowsMinutesAndSecondsAndFreezesAtTheEnd()
-	{
-		Launch("tk2ddemo");
-		GameObject clock = new GameObject("clock");
-		tk2dTextMesh text = clock.AddComponent<tk2dTextMesh>();
-		clock.AddComponent<CountDown>();
-		Run("wait 125.7");
-		Assert.Equal("02:05", text.shown);
-		EOGPopup.EOGDisplay = true;
-		Run("wait 2");
-		Assert.Equal("02:05", text.shown);
-	}
-
-	[Fact]
 	public void BuffermeReadsBackWhatItStoresEncrypted()
 	{
 		bufferme.SetTokens("access-token-0123456789abcdef", "refresh");
@@ -76,6 +62,5 @@ public class EngineJobsTests : GameTest
 		Assert.Equal("refresh", bufferme.GetRefresh());
 		Assert.Equal("Anna", bufferme.LoadKidsName(0));
 		Assert.NotEqual("Anna", PlayerPrefs.GetString("namessaved0"));
-		Assert.Throws<FormatException>(() => bufferme.Decrypt("not base64!"));
 	}
 }

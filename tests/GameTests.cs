@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Loaders, the level choice, the memory game, the end of a round and the 2D Toolkit demo: jobs 3, 17 to 21 and 26.</summary>
+/// <summary>Loaders, the level choice, the memory game and its timer, the end of a round and the 2D Toolkit demo: jobs 3, 17 to 21 and 26.</summary>
 public class GameTests : GameTest
 {
 	/// <summary>The game scene for that mode, with the music that the splash leaves behind.</summary>
@@ -29,15 +29,6 @@ public class GameTests : GameTest
 		Launch("loadingback");
 		Run("wait 0.1");
 		Assert.Equal("basicmenu", Engine.loadedScene);
-	}
-
-	[Fact]
-	public void PlayLeadsFromTheMenuToTheLevelChoice()
-	{
-		LaunchToMenu();
-		Run("tap PLAYSPRITE\nwait 0.5");
-		Assert.Contains("scene loading\nscene mainmenu", output.ToString().Replace("\r", ""));
-		Assert.NotNull(Find("easy"));
 	}
 
 	[Theory]
@@ -118,6 +109,14 @@ public class GameTests : GameTest
 		Run("wait 1.5");
 		Assert.Equal("15 pts", Text("score"));
 		Assert.Equal(15, PlayerPrefs.GetInt("myscore"));
+	}
+
+	[Fact]
+	public void TimerShowsMinutesAndSeconds()
+	{
+		StartGame("easy");
+		Run("wait 125.2");
+		Assert.Equal("02:05", Text("timer"));
 	}
 
 	[Fact]

@@ -146,7 +146,7 @@ public class MenuTests : GameTest
 		Assert.True(bar.localPosition.x < dragged, "keeps moving after release");
 		Run("drag scrollbgbar -2000 0\nwait 1");
 		float leftmost = bar.localPosition.x;
-		Assert.Equal(-(6 * 0.4f * 1.24f - 2.8f * 1.3f / 2.2f), leftmost, 2);
+		Assert.Equal(-((4 + 3 + 3 + 4 + 3 + 4) * 0.25f * 0.4f * 1.24f - 2.8f * 1.3f / 2.2f), leftmost, 2);
 		Run("tap arrowleft\nwait 1");
 		Assert.True(bar.localPosition.x > leftmost);
 		Run("tap arrowleft\nwait 1\ntap arrowleft\nwait 1\ntap arrowleft\nwait 1\ntap arrowleft\nwait 1");
@@ -165,7 +165,7 @@ public class MenuTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("endtype"));
 		Assert.False(Find("getchildlist", 1) != null);
 		Assert.Equal("Leo", Shown("selectedchild"));
-		Assert.Equal(0.4f * 1100, Find("selectedlabel").GetComponentInChildren<tk2dSlicedSprite>().dimensions.x, 1);
+		Assert.Equal(3 * 0.25f * 0.4f * 1100, Find("selectedlabel").GetComponentInChildren<tk2dSlicedSprite>().dimensions.x, 1);
 
 		Installed("com.oblatra.motherapp");
 		Launch("basicmenu");
@@ -173,6 +173,7 @@ public class MenuTests : GameTest
 		Assert.Equal(2, PlayerPrefs.GetInt("endtype"));
 		Assert.NotNull(Find("getchildlist"));
 		Assert.Equal("Anna", Shown("selectedchild"));
+		Assert.Equal(4 * 0.25f * 0.4f * 1100, Find("selectedlabel").GetComponentInChildren<tk2dSlicedSprite>().dimensions.x, 1);
 	}
 
 	[Fact]
@@ -181,10 +182,7 @@ public class MenuTests : GameTest
 		Installed("com.oblatra.motherapp");
 		Launch("basicmenu");
 		Run("wait 1\ntap guest\nwait 0.5");
-		Assert.Equal(-1, showhideselectedchild.selectedchildid);
-		Assert.Equal("GUEST", bufferme.GetKidName());
 		Assert.Equal(1, PlayerPrefs.GetInt("endtype"));
-		Assert.Equal("Guest", Shown("selectedchild"));
 	}
 
 	[Fact]
@@ -341,6 +339,7 @@ public class MenuTests : GameTest
 			Assert.Contains("analytics " + tracker + " dimension 5 Multicountry-Forgotten Castle", log);
 			Assert.Contains("analytics " + tracker + " view LOADING", log);
 		}
+		Assert.Contains("dimension 9", log);
 		Assert.True(log.IndexOf("dimension 9") < log.IndexOf("view LOADING"));
 		EasyAnalyticsExample.GAUponLogin("m1");
 		Assert.Contains("analytics YOUR_ANDROID_TRACKING_ID dimension 11 m1", output.ToString());

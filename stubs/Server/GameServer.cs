@@ -11,10 +11,10 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace Server
@@ -78,6 +78,9 @@ namespace Server
 		}
 
 		public void Stop() { app.StopAsync().Wait(); }
+
+		/// <summary>Blocks until the program is told to end (Ctrl+C, SIGTERM), then stops.</summary>
+		public void WaitForShutdown() { app.WaitForShutdown(); }
 
 		static string NewToken() { return Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant(); }
 
@@ -203,7 +206,7 @@ namespace Server
 			GameServer server = new GameServer(file, port, TimeSpan.FromSeconds(seconds), Console.Out);
 			server.Start();
 			Console.WriteLine("listening on " + server.Address);
-			Thread.Sleep(Timeout.Infinite);
+			server.WaitForShutdown();
 		}
 	}
 }

@@ -110,10 +110,25 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>An axis-aligned box at its transform, sized by its scale.</summary>
+	/// <summary>
+	/// An axis-aligned box at its transform, sized by its scale; on a text mesh, its width is the
+	/// characters shown times one fixed advance, times the scale.
+	/// </summary>
 	public class BoxCollider : Collider
 	{
-		public override Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		const float TextAdvance = 0.25f;
+
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 size = transform.lossyScale;
+				tk2dTextMesh text = gameObject.GetComponent<tk2dTextMesh>();
+				if (text != null)
+					size.x *= text.shown.Length * TextAdvance;
+				return new Bounds(transform.position, size);
+			}
+		}
 	}
 
 	public class Material
@@ -147,15 +162,29 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		/// <summary>In seconds.</summary>
+		public float length;
 	}
 
+	/// <summary>Plays its clip to the clip's end in game time, or, when looping, until stopped.</summary>
 	public class AudioSource : Component
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
+		public bool loop;
+		bool playing;
+		float endTime;
+
+		public bool isPlaying { get { return playing && (loop || Time.time < endTime); } }
+
+		public void Play()
+		{
+			playing = clip != null;
+			if (playing)
+				endTime = Time.time + clip.length;
+		}
+
+		public void Stop() { playing = false; }
 	}
 
 	/// <summary>Plays named clips of a given length in game time; the host gives the clips.</summary>

@@ -171,14 +171,11 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public override string name { get { return gameObject.name; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public Collider collider { get { return gameObject.collider; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
-		public Camera camera { get { return gameObject.camera; } }
 		public AudioSource audio { get { return gameObject.audio; } }
 		public Animation animation { get { return gameObject.animation; } }
-		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 
 		/// <summary>The copy Instantiate gives this component.</summary>
 		internal virtual Component CloneFor(GameObject go)
@@ -191,7 +188,6 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -199,7 +195,7 @@ namespace UnityEngine
 		internal bool awoken, onEnableCalled, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-		internal bool isActive { get { return !destroyed && enabled && gameObject.activeInHierarchy; } }
+		internal bool isActive { get { return !destroyed && gameObject.activeInHierarchy; } }
 
 		/// <summary>Runs the coroutine at once up to its first yield.</summary>
 		public void StartCoroutine(IEnumerator routine)

@@ -133,7 +133,11 @@ namespace UnityEngine
 			if (File.Exists(full + ".txt"))
 				return new TextAsset { name = name, text = File.ReadAllText(full + ".txt") };
 			if (File.Exists(full + ".wav"))
-				return new AudioClip { name = name };
+			{
+				// A plain 44-byte header: the data's size over the bytes a second.
+				byte[] wav = File.ReadAllBytes(full + ".wav");
+				return new AudioClip { name = name, length = BitConverter.ToInt32(wav, 40) / (float)BitConverter.ToInt32(wav, 28) };
+			}
 			if (File.Exists(full + ".png"))
 				return new Texture2D(1, 1) { name = name };
 			return null;
