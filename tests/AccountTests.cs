@@ -39,8 +39,6 @@ public class AccountTests : GameTest
 		Run("tap logon\ntap usernamebg\ntype " + username + "\ntap passwordbg\ntype " + password + "\ntap loginok\nwait 2");
 	}
 
-	static string Title() { return Find("MessageTitle").GetComponent<tk2dTextMesh>().shown; }
-
 	/// <summary>The child list for a token, as the server answers it now.</summary>
 	static string ChildList(string token)
 	{
@@ -57,14 +55,14 @@ public class AccountTests : GameTest
 	{
 		LaunchToMenu();
 		Run("tap logon\ntap usernamebg\ntype parent@example.com\ntap passwordbg\ntype secret1");
-		Assert.Equal("*******", Find("password").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("*******", Text("password"));
 		Run("tap loginok\nwait 2");
 		Assert.Null(Find("popuplogin"));
 		Assert.NotNull(Find("Anna"));
 		Assert.NotNull(Find("Leo"));
 		Assert.NotNull(Find("logout"));
 		Assert.Null(Find("logon"));
-		Assert.Equal("Anna", HelperOblatraMenu.FindInChildren(Find("selectedchild"), "TextMesh").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("Anna", Shown("selectedchild"));
 		Assert.Equal("parent@example.com", bufferme.GetUsername());
 		Assert.Equal("c-11", bufferme.GetKidId());
 		Assert.Contains("\"child_id\":\"c-12\"", ChildList(bufferme.GetToken()));
@@ -73,7 +71,7 @@ public class AccountTests : GameTest
 
 		Run("tap Leo\nwait 0.5");
 		Assert.Equal("c-12", bufferme.GetKidId());
-		Assert.Equal("Leo", HelperOblatraMenu.FindInChildren(Find("selectedchild"), "TextMesh").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("Leo", Shown("selectedchild"));
 	}
 
 	[Fact]
@@ -81,18 +79,18 @@ public class AccountTests : GameTest
 	{
 		LaunchToMenu();
 		LogIn("parent@example.com", "wrong");
-		Assert.Equal("Wrong password", Title());
+		Assert.Equal("Wrong password", Text("MessageTitle"));
 		Run("tap closemessage\nwait 0.5");
 		Assert.NotNull(Find("login"));
 		Run("tap closelogin\nwait 0.5");
 
 		LogIn("", "secret1");
-		Assert.Equal("Login failed", Title());
+		Assert.Equal("Login failed", Text("MessageTitle"));
 		Run("tap closemessage\nwait 0.5\ntap closelogin\nwait 0.5");
 
 		server.Stop();
 		LogIn("parent@example.com", "secret1");
-		Assert.Equal("No network", Title());
+		Assert.Equal("No network", Text("MessageTitle"));
 		server.Start();
 	}
 

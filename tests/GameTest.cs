@@ -38,7 +38,11 @@ public abstract class GameTest : IDisposable
 			Commands.Execute(line);
 	}
 
-	protected static string Show() { return Commands.Show(); }
+	/// <summary>The text the object NAME shows.</summary>
+	protected static string Text(string name) { return Find(name).GetComponent<tk2dTextMesh>().shown; }
+
+	/// <summary>The text NAME's TextMesh child shows.</summary>
+	protected static string Shown(string name) { return HelperOblatraMenu.FindInChildren(Find(name), "TextMesh").GetComponent<tk2dTextMesh>().shown; }
 
 	/// <summary>Splash, island and the menu's launch sequence, as a player sees them.</summary>
 	protected static void LaunchToMenu()

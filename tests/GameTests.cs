@@ -17,7 +17,6 @@ public class GameTests : GameTest
 	}
 
 	static GameObject[] Cards() { return Find("memory").GetComponent<LoadMemory>().mEasyGame.transform.Cast<Transform>().Select(t => t.gameObject).ToArray(); }
-	static string Text(string name) { return Find(name).GetComponent<tk2dTextMesh>().shown; }
 	static bool FaceUp(GameObject card) { return HelperOblatraMenu.FindInChildren(card, "animal").renderer.enabled; }
 
 	[Fact]

@@ -7,7 +7,6 @@ public class MenuTests : GameTest
 {
 	static void Locale(string locale) { Environment.SetEnvironmentVariable("GAME_LOCALE", locale); }
 	static void Installed(string packages) { Environment.SetEnvironmentVariable("GAME_PACKAGES", packages); }
-	static string Shown(string name, int n = 1) { return HelperOblatraMenu.FindInChildren(Find(name, n), "TextMesh").GetComponent<tk2dTextMesh>().shown; }
 	static float Z(string name) { return Find(name).transform.localPosition.z; }
 
 	[Theory]
@@ -362,10 +361,10 @@ public class MenuTests : GameTest
 		Run("wait 0.5");
 		popupmessage.ErrorLogin401();
 		Assert.Equal(1, popupmessage.errortype);
-		Assert.Equal("Wrong password", Find("MessageTitle").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("Wrong password", Text("MessageTitle"));
 		popupmessage.ErrorNetwork();
 		Assert.Equal(2, popupmessage.errortype);
-		Assert.Equal("No network", Find("MessageTitle").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("No network", Text("MessageTitle"));
 		Run("tap closemessage\nwait 0.5");
 		Assert.Null(Find("popupmessage"));
 		Assert.NotNull(Find("login"));
@@ -375,7 +374,7 @@ public class MenuTests : GameTest
 
 		popupmessage.ErrorInvalidEmail();
 		Assert.Equal(3, popupmessage.errortype);
-		Assert.Equal("Please check your username | and password.", Find("MessageBody").GetComponent<tk2dTextMesh>().shown.Replace("\n", " | "));
+		Assert.Equal("Please check your username | and password.", Text("MessageBody").Replace("\n", " | "));
 		Run("tap closemessage\nwait 0.5");
 		Assert.NotNull(Find("forgotton"));
 		Assert.Null(Find("login"));
@@ -386,11 +385,11 @@ public class MenuTests : GameTest
 
 		popupmessage.GoodPasswordDemandSent();
 		Assert.Equal(4, popupmessage.errortype);
-		Assert.Equal("Email sent", Find("MessageTitle").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("Email sent", Text("MessageTitle"));
 		Run("tap closemessage\nwait 0.5");
 		Assert.Null(Find("popupmessage"));
 		Assert.Null(Find("popuplogin"));
 		popupmessage.ErrorLogin();
-		Assert.Equal("Login failed", Find("MessageTitle").GetComponent<tk2dTextMesh>().shown);
+		Assert.Equal("Login failed", Text("MessageTitle"));
 	}
 }
