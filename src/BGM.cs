@@ -70,8 +70,7 @@ public class BGM : MonoBehaviour {
 
     
     /// <summary>
-    /// Pause and Resume pass their numbers as duration and leave the target at zero, so both fade
-    /// to silence, over zero and one second.
+    /// Pause silences the music at once; Resume brings it back to full volume over one second.
     /// </summary>
     public static void Pause() {
         Instance.StopAllCoroutines();
@@ -80,7 +79,7 @@ public class BGM : MonoBehaviour {
 
     public static void Resume() {
         Instance.StopAllCoroutines();
-        Instance.StartCoroutine(Instance.doFade(1, 0));
+        Instance.StartCoroutine(Instance.doFade(1, 1));
     }
 
     /// <summary>
@@ -114,18 +113,18 @@ public class BGM : MonoBehaviour {
 
 
     /// <summary>
-    /// Playback is started even for a fade to zero, and the clip keeps playing at zero volume
-    /// afterwards.
+    /// Playback is started, unless the player switched music off, even for a fade to zero, and the
+    /// clip keeps playing at zero volume afterwards.
     /// </summary>
     IEnumerator doFade(float duration, float destVolume) {
-        if(!this.audio.isPlaying) {
+        if(!this.audio.isPlaying && !PlayerPrefs.HasKey("musiconoff")) {
             this.audio.Play();
         }
         float time = 0;
         float init = this.audio.volume;
         float delta = destVolume - init;
         // Time is clamped to duration so the last frame lands exactly on destVolume; a zero
-        // duration skips the loop and leaves the volume unchanged.
+        // duration skips the loop and sets the volume at once.
         while(time < duration) {
             time += Time.deltaTime;
             if(time > duration) {
@@ -134,5 +133,6 @@ public class BGM : MonoBehaviour {
             this.audio.volume = Tween.SineEaseOut(time, init, delta, duration);
             yield return null;
         }
+        this.audio.volume = destVolume;
     }
 }

@@ -194,16 +194,16 @@ public class LoadMemory : MonoBehaviour {
                 {
                     if (card.collider.Raycast(_Ray, out _Hit, 1e+08f))
                     {
-                        // A second tap on the same card is not added twice, yet ShowCard still
-                        // runs and advances the index.
+                        // A second tap on the same card is not added twice and turns nothing.
                         if (!mBufferCards.Contains(card))
+                        {
                             mBufferCards.Add(card);
+                            StartCoroutine("ShowCard");
+                        }
 
                         break;
                     }
                 }
-
-                StartCoroutine("ShowCard");
             }
         }
 		
@@ -356,7 +356,7 @@ public class LoadMemory : MonoBehaviour {
 	{
 		
 		Sequence seq = new Sequence();
-		GameObject _Card = mBufferCards[mCurrentIndex];
+		GameObject _Card = mBufferCards[mBufferCards.Count - 1];
 		GameObject _CardPicture = HelperOblatraMenu.FindInChildren(_Card, "animal");
 
 		// Waits while two cards are already turning so no third flip starts.
@@ -431,13 +431,13 @@ public class LoadMemory : MonoBehaviour {
 		
 		// Simultaneous animation
 		HOTween.To(mPairOneAnim.transform, 0.25f, new TweenParms().
-				Prop("localScale", new Vector3(sFinalScale.x + 0.9f, sFinalScale.y + 0.9f + sFinalScale.z))
+				Prop("localScale", new Vector3(sFinalScale.x + 0.9f, sFinalScale.y + 0.9f, sFinalScale.z + 0.9f))
 				);
 
 		// Only the second tween is awaited; both run at the same time and last equally long.
 		yield return HOTween.To(mPairTwoAnim.transform, 0.25f, new TweenParms().
-				Prop("localScale", new Vector3(sFinalScale.x + 0.9f, sFinalScale.y + 0.9f + sFinalScale.z))
-						);
+				Prop("localScale", new Vector3(sFinalScale.x + 0.9f, sFinalScale.y + 0.9f, sFinalScale.z + 0.9f))
+						).WaitForCompletion();
 		
 		// hide the anim
 		HOTween.To(mPairOneAnim.transform, 0.25f, new TweenParms().Prop("localScale", sFinalScale));

@@ -505,7 +505,7 @@ public class bufferme : MonoBehaviour {
         {
             kidname = PlayerPrefs.GetString("childname");
             if(kidname==string.Empty)
-                kidname="GUEST";
+                kidname=Encrypt("GUEST");
             kidname = Decrypt(kidname);
         }
         else
@@ -524,7 +524,7 @@ public class bufferme : MonoBehaviour {
         {
             kidname = PlayerPrefs.GetString("childname");
             if(kidname==string.Empty)
-                kidname="GUEST";
+                kidname=Encrypt("GUEST");
             kidname = Decrypt(kidname);
             
             

@@ -251,11 +251,11 @@ if (Input.GetMouseButtonDown(0))
 					 dragstarted=false;
 		}
 	
-		if(LoadinIcons==false)
+		if(LoadinIcons==false && currenticons!=null)
 		{
 		// The selected child gets the green label and no collider is added to it; the others get
 		// yellow and a collider.
-		for(int i=0;i<nperso;i++)
+		for(int i=0;i<currenticons.Length;i++)
 		{
 		GameObject obj2= HelperOblatraMenu.FindInChildren(currenticons[i], "Plane");
 		tk2dSlicedSprite prot2= obj2.GetComponent<tk2dSlicedSprite>();

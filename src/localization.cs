@@ -157,7 +157,7 @@ public class localization : MonoBehaviour
 		while (i>0)
 		{
 		i--;
-			if (myList[i].StartsWith(key))
+			if (myList[i].StartsWith(key + "="))
 			{
 						int pos = myList[i].IndexOf('=');
 						string string2 = myList[i].Substring(pos+1);

@@ -68,6 +68,7 @@ public class AccountTests : GameTest
 		Assert.Contains("\"child_id\":\"c-12\"", ChildList(bufferme.GetToken()));
 		Assert.NotEqual(bufferme.GetToken(), PlayerPrefs.GetString("savetoken"));
 		Assert.Contains("dimension 11 m-1001", output.ToString());
+		Assert.DoesNotContain("Exception", log.ToString());
 
 		Run("tap Leo\nwait 0.5");
 		Assert.Equal("c-12", bufferme.GetKidId());

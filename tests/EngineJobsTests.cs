@@ -62,5 +62,8 @@ public class EngineJobsTests : GameTest
 		Assert.Equal("refresh", bufferme.GetRefresh());
 		Assert.Equal("Anna", bufferme.LoadKidsName(0));
 		Assert.NotEqual("Anna", PlayerPrefs.GetString("namessaved0"));
+		PlayerPrefs.SetString("childname", "");
+		Assert.Equal("GUEST", bufferme.GetKidName());
+		Assert.Equal("GUEST", bufferme.GetKidId());
 	}
 }

@@ -14,6 +14,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	protected readonly StringWriter output = new StringWriter();
+	/// <summary>The game's own log, standard error, where the engine reports exceptions.</summary>
+	protected readonly StringWriter log = new StringWriter();
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".prefs.json");
 
 	protected GameTest()
@@ -24,6 +26,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_LAUNCH_URL", null);
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
 		Engine.Out = output;
+		Console.SetError(log);
 		Engine.Reset();
 		Screen.width = 1280;
 		Screen.height = 800;
@@ -77,6 +80,7 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		Engine.Out = Console.Out;
+		Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
 		File.Delete(prefs);
 	}
 }

@@ -108,6 +108,16 @@ public class GameTests : GameTest
 		Run("wait 1.5");
 		Assert.Equal("15 pts", Text("score"));
 		Assert.Equal(15, PlayerPrefs.GetInt("myscore"));
+
+		GameObject twinOfC1 = cards.Last(c => c.name == c1.name);
+		Run("tap score");
+		Commands.Tap(c1);
+		Commands.Tap(c1);
+		Commands.Tap(twinOfC1);
+		Run("wait 0.5");
+		Assert.True(FaceUp(c1) && FaceUp(twinOfC1));
+		Assert.Equal("35 pts", Text("score"));
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]

@@ -308,9 +308,12 @@ public class MenuTests : GameTest
 		Run("wait 1.1");
 		Assert.Equal(0.7f, music.volume, 3);
 		Assert.True(music.isPlaying);
+		BGM.Pause();
+		Run("wait 0.1");
+		Assert.Equal(0f, music.volume);
 		BGM.Resume();
-		Run("wait 0.5");
-		Assert.InRange(music.volume, 0.05f, 0.65f);
+		Run("wait 1.1");
+		Assert.Equal(1f, music.volume);
 	}
 
 	[Fact]
