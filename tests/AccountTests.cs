@@ -10,8 +10,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The account jobs against the server stand-in, started in-process on a free port: log in (8),
-/// restore (7), log out (9), choosing a server child (11), uploads (21) and the stored tokens (22).
+/// The accounts against the server stand-in, started in-process on a free port: log in, restore,
+/// log out, choosing a server child, uploads and the stored tokens.
 /// </summary>
 public class AccountTests : GameTest
 {

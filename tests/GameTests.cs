@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Loaders, the level choice, the memory game and its timer, the end of a round and the 2D Toolkit demo: jobs 3, 17 to 21 and 26.</summary>
+/// <summary>Loaders, the level choice, the memory game and its timer, the end of a round and the 2D Toolkit demo.</summary>
 public class GameTests : GameTest
 {
 	/// <summary>The game scene for that mode, with the music that the splash leaves behind.</summary>

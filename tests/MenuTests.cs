@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The launch scenes and the menu: jobs 1, 2, 4, 5, 6, 10 to 17, 23, 24 and 27.</summary>
+/// <summary>The launch scenes and the menu.</summary>
 public class MenuTests : GameTest
 {
 	static void Locale(string locale) { Environment.SetEnvironmentVariable("GAME_LOCALE", locale); }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The statistics record and bufferme's queue, as the game's end and back buttons make them (job 21).</summary>
+/// <summary>The statistics record and bufferme's queue, as the game's end and back buttons make them.</summary>
 public class RecordTests : GameTest
 {
 	static void SelectChild(string username)

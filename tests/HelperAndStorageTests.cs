@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The helpers (job 25) and bufferme's encrypted storage (job 22).</summary>
-public class EngineJobsTests : GameTest
+/// <summary>The helpers and bufferme's encrypted storage.</summary>
+public class HelperAndStorageTests : GameTest
 {
 	[Fact]
 	public void HelperFindsActiveChildrenAndTogglesRenderers()
