@@ -65,7 +65,7 @@ public static class HelperOblatraMenu
     /// Elastic ease-out from b to b+c over duration d; p of zero defaults to 0.3·d, and an
     /// amplitude below |c| is raised to c.
     /// </summary>
-    public static float ElasticeaseOut(float t, float b, float c, float d, float a, float p)
+    public static float ElasticEaseOut(float t, float b, float c, float d, float a, float p)
     {
         if (t == 0)
         {

@@ -112,15 +112,15 @@ public class bufferme : MonoBehaviour {
 
                     
                     
-                    int sync_xml_index = PlayerPrefs.GetInt(GetUsername() + "bufferme_start");
+                    int sync_index = PlayerPrefs.GetInt(GetUsername() + "bufferme_start");
                     
-                    string json = PlayerPrefs.GetString(GetUsername() + "bufferme" + sync_xml_index);
+                    string json = PlayerPrefs.GetString(GetUsername() + "bufferme" + sync_index);
 
                     
-                    if (sync_xml_index < PlayerPrefs.GetInt(GetUsername() + "bufferme_end"))
+                    if (sync_index < PlayerPrefs.GetInt(GetUsername() + "bufferme_end"))
                     {
                         WWWForm dataform = new WWWForm();
-  Hashtable del_headers = dataform.headers;
+  Hashtable headers = dataform.headers;
                         string uncoded = Decrypt(json);
                         // The plain text holds pairs in the form "key;value;key;value". Only the
                         // field names listed below are added to the form.
@@ -146,8 +146,8 @@ public class bufferme : MonoBehaviour {
                         }
                         byte[] rawData = dataform.data;
 
-   del_headers["Authorization"] = "Bearer " + GetToken();
-                        WWW datalink = new WWW(button_loginok.urlroot + "score", rawData, del_headers);
+   headers["Authorization"] = "Bearer " + GetToken();
+                        WWW datalink = new WWW(button_loginok.urlroot + "score", rawData, headers);
 						AddDebugText("CONNECTING : "+button_loginok.urlroot+"score\n");
 						AddDebugText("JSON DATA : "+uncoded+"\n");
 						yield return datalink;
@@ -158,8 +158,8 @@ public class bufferme : MonoBehaviour {
                         {
 
 
-                            PlayerPrefs.DeleteKey(GetUsername() + "bufferme" + sync_xml_index); sync_xml_index++;
-                            PlayerPrefs.SetInt(GetUsername() + "bufferme_start", sync_xml_index);
+                            PlayerPrefs.DeleteKey(GetUsername() + "bufferme" + sync_index); sync_index++;
+                            PlayerPrefs.SetInt(GetUsername() + "bufferme_start", sync_index);
 							AddDebugText("SENDING COMPLETED!\n");
                         }
                         else
@@ -275,7 +275,7 @@ public class bufferme : MonoBehaviour {
 		byte[] keyArray = UTF8Encoding.UTF8.GetBytes(keyRMCompat);
 
 		// Get the encrypted bytes from base64 string
-		byte[] toEcryptArray = Convert.FromBase64String(toDecrypt);
+		byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 
 		// Create a RijndaelManaged object from the specified key and AES.
 		RijndaelManaged rDel = new RijndaelManaged();
@@ -288,7 +288,7 @@ public class bufferme : MonoBehaviour {
 		ICryptoTransform cTransform = rDel.CreateDecryptor();
 
 		// Decrypt the data
-		byte[] resultArray = cTransform.TransformFinalBlock(toEcryptArray, 0, toEcryptArray.Length);
+		byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 
 		// Return string
 		return UTF8Encoding.UTF8.GetString(resultArray);
@@ -400,11 +400,11 @@ public class bufferme : MonoBehaviour {
 
         string toEncrypt = Encrypt(name);
         string gend = Encrypt(gender);
-        string crhildid = Encrypt(childid);
+        string cryptchildid = Encrypt(childid);
         
         PlayerPrefs.SetString("namessaved" + id, toEncrypt);
         PlayerPrefs.SetString("genderssaved" + id, gend);
-        PlayerPrefs.SetString("childidsaved" + id, crhildid);
+        PlayerPrefs.SetString("childidsaved" + id, cryptchildid);
         if (PlayerPrefs.HasKey("nrnamessaved"))
         {
             int currentid = PlayerPrefs.GetInt("nrnamessaved");
@@ -457,18 +457,18 @@ public class bufferme : MonoBehaviour {
     {
 
 
-        string kidname;
+        string gender;
         if (PlayerPrefs.HasKey("genderssaved" + id))
         {
-            kidname = PlayerPrefs.GetString("genderssaved" + id);
-            kidname = Decrypt(kidname);
+            gender = PlayerPrefs.GetString("genderssaved" + id);
+            gender = Decrypt(gender);
         }
 
         else
         {
-            kidname = string.Empty;
+            gender = string.Empty;
         }
-        return kidname;
+        return gender;
     }
     /// <summary>
     /// Returns 0 when the key is missing, so loops over the slots do nothing.

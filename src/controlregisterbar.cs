@@ -112,7 +112,7 @@ else
 				
 		if(popupmessage.PopupMessage.active)
 				return;
-		  if(controlscrollbar.LoadinIcons)
+		  if(controlscrollbar.LoadingIcons)
            return;
 		   
         Ray viewRay;

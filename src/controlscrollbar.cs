@@ -39,7 +39,7 @@ public class controlscrollbar : MonoBehaviour
 		GameObject arrowright;
 		
 		float xposfull;
-		public static bool LoadinIcons=false;
+		public static bool LoadingIcons=false;
 		
 bool displaytryingtoload=false;
 public static GameObject registernode;	
@@ -72,20 +72,20 @@ logon=HelperOblatraMenu.FindInChildren(this.gameObject.transform.parent.gameObje
         @dynamic.SetActiveRecursively(false);
           guest= HelperOblatraMenu.FindInChildren(this.gameObject, "guest");
 	
-	Vector3 test;
+	Vector3 screenedge;
 	
 // Width is capped at 1.5 times the height, so very wide screens lay out like a 3:2 screen.
 if(Screen.width>Screen.height*1.5f)
-test.x=Screen.height*1.5f;
+screenedge.x=Screen.height*1.5f;
 else
-test.x=Screen.width;
+screenedge.x=Screen.width;
 
-test.y=0;
-test.z=0;
+screenedge.y=0;
+screenedge.z=0;
 
 // Screen x to world x gives the half width from the camera centre, hence the doubling.
-test = m_ViewCamera.ScreenToWorldPoint(test);	
-screenwidth=test.x*2;
+screenedge = m_ViewCamera.ScreenToWorldPoint(screenedge);	
+screenwidth=screenedge.x*2;
 	
 GameObject parenttut=  this.gameObject.transform.parent.gameObject;
 arrowleft= HelperOblatraMenu.FindInChildren(parenttut, "arrowleft");
@@ -119,7 +119,7 @@ arrowright= HelperOblatraMenu.FindInChildren(parenttut, "arrowright");
 		
 		}
 	
-	   if(LoadinIcons)
+	   if(LoadingIcons)
            return;
 		   
 		   
@@ -251,7 +251,7 @@ if (Input.GetMouseButtonDown(0))
 					 dragstarted=false;
 		}
 	
-		if(LoadinIcons==false && currenticons!=null)
+		if(LoadingIcons==false && currenticons!=null)
 		{
 		// The selected child gets the green label and no collider is added to it; the others get
 		// yellow and a collider.
@@ -295,11 +295,11 @@ float time=0;
 BGM.Log("LoadAndMove");
 
  // The request result only sets the local time value, which nothing below reads.
- WWW test;
- test = new WWW("http://www.google.com/");
-yield return test;
+ WWW internet;
+ internet = new WWW("http://www.google.com/");
+yield return internet;
 
-if(test.error!=null)
+if(internet.error!=null)
 {
 time=4;
 }
@@ -308,7 +308,7 @@ else
 	  time=0;
 }
 	
-	LoadinIcons=true;
+	LoadingIcons=true;
 
       //Destroy dynamically told
     if(currenticons!=null)
@@ -407,7 +407,7 @@ currenticons[i].name=bufferme.LoadKidsName(i);
 	  // meanwhile.
 	  lastnperso=currentnperso;
 	displaytryingtoload=false;
-	LoadinIcons=false;
+	LoadingIcons=false;
       yield return new WaitForSeconds(1f);      
 	
     }

@@ -61,7 +61,7 @@ father.transform.localPosition=initvec;
 		if(popupmessage.PopupMessage.active)
 				return;
         // Check Inputs / Touches
-		  if(controlscrollbar.LoadinIcons)
+		  if(controlscrollbar.LoadingIcons)
            return;
 		   
         Ray viewRay;

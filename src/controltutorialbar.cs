@@ -81,7 +81,7 @@ public class controltutorialbar : MonoBehaviour
 	{	
 		if (popuplogin.PopupLogin.active) { return; }
 		if (popupmessage.PopupMessage.active) { return; }
-		if (controlscrollbar.LoadinIcons) { return; }
+		if (controlscrollbar.LoadingIcons) { return; }
 		
 		Ray ray = m_ViewCamera.ScreenPointToRay (Input.mousePosition);
 		if( Input.GetMouseButtonUp(0) )

@@ -8,7 +8,7 @@ public class localizemascotte : MonoBehaviour
 
 	void Awake()
 	{
-		tk2dSprite mysprit = gameObject.GetComponent<tk2dSprite>();
+		tk2dSprite mysprite = gameObject.GetComponent<tk2dSprite>();
 
 		SystemLanguage mylanguage;
 
@@ -18,11 +18,11 @@ public class localizemascotte : MonoBehaviour
 			switch (mylanguage)
 			{
 				case SystemLanguage.Spanish:
-					mysprit.SetSprite(mysprit.GetSpriteIdByName("makeamatch_title_ES"));
+					mysprite.SetSprite(mysprite.GetSpriteIdByName("makeamatch_title_ES"));
 					break;
 			
 				default:
-					mysprit.SetSprite(mysprit.GetSpriteIdByName("makeamatch_title"));
+					mysprite.SetSprite(mysprite.GetSpriteIdByName("makeamatch_title"));
 				break;
 			}
 		}
@@ -30,12 +30,12 @@ public class localizemascotte : MonoBehaviour
 		if (gameObject.name == "sunny_laby")
 		{
 			mylanguage = Application.systemLanguage;
-				mysprit.SetSprite(mysprit.GetSpriteIdByName("sunny_mrskylab"));
+				mysprite.SetSprite(mysprite.GetSpriteIdByName("sunny_mrskylab"));
 		}
 		if (gameObject.name == "sunny")
 		{
 			mylanguage = Application.systemLanguage;
-				mysprit.SetSprite(mysprit.GetSpriteIdByName("sunny"));
+				mysprite.SetSprite(mysprite.GetSpriteIdByName("sunny"));
 		}
 		
 		if (gameObject.name == "stimulearntitle")
@@ -49,15 +49,15 @@ public class localizemascotte : MonoBehaviour
 					{
 
 								case "CO":
-									mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_ixtavik"));
+									mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_ixtavik"));
 								break;
 								
 								case "VE":
-									mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_norvodex"));
+									mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_norvodex"));
 								break;
 								
 								default:
-									mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_oblatra_es"));
+									mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_oblatra_es"));
 								break;
 					}
 				
@@ -67,16 +67,16 @@ public class localizemascotte : MonoBehaviour
 							switch (PlayerPrefs.GetString("countrycode"))
 							{
 									case "PH":
-										mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_3plus"));
+										mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_3plus"));
 									break;									
 									
 									case "ZA":
-										mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_3plus"));
+										mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_3plus"));
 									break;
 			
 
 									default:
-										mysprit.SetSprite(mysprit.GetSpriteIdByName("logo_coeurvide"));
+										mysprite.SetSprite(mysprite.GetSpriteIdByName("logo_coeurvide"));
 									break;
 							}
 						

@@ -32,8 +32,8 @@ public class showhideselectedchild : MonoBehaviour {
                 if (g1 != null)
                 {
                     g1 = HelperOblatraMenu.FindInChildren(g1, "TextMesh");
-                    tk2dTextMesh chidmesh = g1.GetComponent<tk2dTextMesh>();
-                    ForceText(mymesh, chidmesh.text);
+                    tk2dTextMesh childmesh = g1.GetComponent<tk2dTextMesh>();
+                    ForceText(mymesh, childmesh.text);
 
                 }
             }
@@ -45,8 +45,8 @@ public class showhideselectedchild : MonoBehaviour {
                 if (g1 != null)
                 {
                     g1 = HelperOblatraMenu.FindInChildren(g1, "TextMesh");
-                    tk2dTextMesh chidmesh = g1.GetComponent<tk2dTextMesh>();
-                    ForceText(mymesh, chidmesh.text);
+                    tk2dTextMesh childmesh = g1.GetComponent<tk2dTextMesh>();
+                    ForceText(mymesh, childmesh.text);
 
                 }
             }
@@ -57,12 +57,12 @@ public class showhideselectedchild : MonoBehaviour {
                 // to that width multiplied by 1100.
                 text.AddComponent<BoxCollider>();
                 g1 = HelperOblatraMenu.FindInChildren(gameObject, "Plane");
-                tk2dSlicedSprite slise2 = g1.GetComponent<tk2dSlicedSprite>();
+                tk2dSlicedSprite slicedsprite = g1.GetComponent<tk2dSlicedSprite>();
 
-                Vector2 tmpVal = slise2.dimensions;
+                Vector2 tmpVal = slicedsprite.dimensions;
                 tmpVal.x = text.collider.bounds.size.x * 1100;
 
-                slise2.dimensions = tmpVal;
+                slicedsprite.dimensions = tmpVal;
 
 
 

@@ -32,7 +32,7 @@ public class tutorialpage : MonoBehaviour
 
     private GameObject scrollingpage;
     private GameObject scrollingpage2;
-    private float mulitplier;
+    private float multiplier;
 	private float startvecx;
     private Vector3 lastfingerpos;
     private Vector3 lastfingerpos2;
@@ -109,9 +109,9 @@ public class tutorialpage : MonoBehaviour
 		testpos.z=0;
 		// The multiplier becomes the world-space width of the screen: the x of the right edge
 		// minus the x of the left edge.
-		mulitplier=m_ViewCamera.ScreenToWorldPoint(testpos).x;
+		multiplier=m_ViewCamera.ScreenToWorldPoint(testpos).x;
 		testpos.x+=Screen.width;
-		mulitplier=m_ViewCamera.ScreenToWorldPoint(testpos).x-mulitplier;
+		multiplier=m_ViewCamera.ScreenToWorldPoint(testpos).x-multiplier;
 			tuto_root.SetActiveRecursively(true);
 		startvecx=0;
 		for(int i=1;i<9;i++)
@@ -267,19 +267,19 @@ public class tutorialpage : MonoBehaviour
 
 
                     Vector3 temppos = m_ViewCamera.ScreenToWorldPoint(Input.mousePosition);
-                    float htravel = temppos.y - lastfingerpos.y;
+                    float vtravel = temppos.y - lastfingerpos.y;
 
                     lastfingerpos = temppos;
 
                     temppos = scrollingpage2.transform.localPosition;
 
-                    temppos.y += htravel;
+                    temppos.y += vtravel;
                     if (temppos.y < 0)
                         temppos.y = 0;
                     if (temppos.y > 0.5f)
                         temppos.y = 0.5f;
                     // The last drag delta is kept so the page keeps moving after release.
-                    vscrolldef = htravel;
+                    vscrolldef = vtravel;
                     scrollingpage2.transform.localPosition = temppos;
 
                 }
@@ -321,20 +321,20 @@ public class tutorialpage : MonoBehaviour
 
 
                     Vector3 temppos = m_ViewCamera.ScreenToWorldPoint(Input.mousePosition);
-                    float htravel = temppos.y - lastfingerpos.y;
+                    float vtravel = temppos.y - lastfingerpos.y;
 
                     lastfingerpos = temppos;
 
                     temppos = scrollingpage.transform.localPosition;
 
-                    temppos.y += htravel;
+                    temppos.y += vtravel;
                     if (temppos.y < 0)
                         temppos.y = 0;
                     // While dragging, the page is limited to 0 to 8.1. During momentum the upper
                     // limit is 7.6.
                     if (temppos.y > 08.1f)
                         temppos.y =08.1f;
-                    vscrolldef = htravel;
+                    vscrolldef = vtravel;
                     scrollingpage.transform.localPosition = temppos;
 
                 }

@@ -31,9 +31,9 @@ public class HelperAndStorageTests : GameTest
 		Assert.Equal(0, q.x, 4); Assert.Equal(0, q.y, 4);
 		Assert.Equal(0.7071f, q.z, 3); Assert.Equal(0.7071f, q.w, 3);
 
-		Assert.Equal(2f, HelperOblatraMenu.ElasticeaseOut(0, 2, 3, 1, 0, 0));
-		Assert.Equal(5f, HelperOblatraMenu.ElasticeaseOut(1, 2, 3, 1, 0, 0));
-		Assert.Equal(5.046875f, HelperOblatraMenu.ElasticeaseOut(0.5f, 2, 3, 1, 0, 0), 4);
+		Assert.Equal(2f, HelperOblatraMenu.ElasticEaseOut(0, 2, 3, 1, 0, 0));
+		Assert.Equal(5f, HelperOblatraMenu.ElasticEaseOut(1, 2, 3, 1, 0, 0));
+		Assert.Equal(5.046875f, HelperOblatraMenu.ElasticEaseOut(0.5f, 2, 3, 1, 0, 0), 4);
 
 		Vector3 hit;
 		Assert.True(HelperOblatraMenu.LinePlaneIntersection(out hit, new Vector3(0, 5, 0), new Vector3(0, -1, 0), Vector3.up, new Vector3(3, 1, 0)));
