@@ -9,7 +9,7 @@ public class AdaptN : MonoBehaviour
     {
         // mPosition is a fraction of screen width, so 0.5 centers horizontally; the y is the top
         // edge of the screen.
-        Vector3 _Pos = new Vector3((float)Screen.width * mPosition, (float)Screen.height, 0f);
+        Vector3 _Pos = new Vector3(Screen.width * mPosition, Screen.height, 0f);
 
         Vector3 scorePos = m_ViewCamera.ScreenToWorldPoint(_Pos);
         // Keep the object's own depth so only x and y follow the screen.

@@ -9,7 +9,7 @@ public class AdaptNC : MonoBehaviour
 	{
 		// Horizontally centered; mPosition is a fraction of screen height, so 1 is the top edge
 		// and 0 the bottom.
-		Vector3 _Pos = new Vector3((float)Screen.width * 0.5f, (float)Screen.height * mPosition, 0f);
+		Vector3 _Pos = new Vector3(Screen.width * 0.5f, Screen.height * mPosition, 0f);
 		
 		Vector3 scorePos = m_ViewCamera.ScreenToWorldPoint(_Pos);
 		// Keep the object's own depth so it stays in its layer.

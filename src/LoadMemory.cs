@@ -67,9 +67,6 @@ public class LoadMemory : MonoBehaviour {
 	private AudioClip sfx_whops;
 	private AudioSource sound;
 	
-	// DICTIONNARY
-	private static Dictionary<string, int> cs;
-	
 	void Awake()
 	{
 		// Without a saved mode the default switch branch runs and mGame stays null, which breaks
@@ -286,8 +283,7 @@ public class LoadMemory : MonoBehaviour {
 		int generated = 0;
 		int rand;
 		int r;
-		List<GameObject> _CardsClone = new List<GameObject>();
-			_CardsClone = CopyList(mCardsList);
+		List<GameObject> _CardsClone = CopyList(mCardsList);
 				
 			while (generated < _Couples)
 			{
@@ -413,7 +409,7 @@ public class LoadMemory : MonoBehaviour {
 			{
 				HOTween.To(_Card.transform,0.3f,new TweenParms().Prop("localScale",sFinalScale).Ease(EaseType.EaseOutBounce));
 				// Staggers the card pop-in; for hard, 12 * 0.003 / 12 gives 0.003 s between cards.
-				yield return new WaitForSeconds((float)mSize * 0.003f / 12.0f);
+				yield return new WaitForSeconds(mSize * 0.003f / 12.0f);
 			}
 	}
 	

@@ -28,9 +28,9 @@ public class bufferme : MonoBehaviour {
 			// The label is drawn twice, one pixel apart and in two colours, so it reads on both
 			// light and dark backgrounds.
 			GUI.contentColor= new Color(0f,0f,0f);
-			GUI.Label(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height),"-------------"+PlayerPrefs.GetString("gameId")+"---------- "+button_loginok.GetClientId()+" "+button_loginok.GetClientSecret()+" -------------"+button_loginok.basicurl+"------------\n"+DebugText);
+			GUI.Label(new Rect(0f, 0f, Screen.width, Screen.height),"-------------"+PlayerPrefs.GetString("gameId")+"---------- "+button_loginok.GetClientId()+" "+button_loginok.GetClientSecret()+" -------------"+button_loginok.basicurl+"------------\n"+DebugText);
 			GUI.contentColor= new Color(200f,200f,200f);
-			GUI.Label(new Rect(1f, 1f, (float)Screen.width, (float)Screen.height),"-------------"+PlayerPrefs.GetString("gameId")+"---------- "+button_loginok.GetClientId()+" "+button_loginok.GetClientSecret()+" -------------"+button_loginok.basicurl+"------------\n"+DebugText);
+			GUI.Label(new Rect(1f, 1f, Screen.width, Screen.height),"-------------"+PlayerPrefs.GetString("gameId")+"---------- "+button_loginok.GetClientId()+" "+button_loginok.GetClientSecret()+" -------------"+button_loginok.basicurl+"------------\n"+DebugText);
 		}
         
     }
@@ -164,7 +164,7 @@ public class bufferme : MonoBehaviour {
                         }
                         else
                         {
-							AddDebugText("SENDING FAILED : "+datalink.error.ToString()+"\n");
+							AddDebugText("SENDING FAILED : "+datalink.error+"\n");
                         }
 
                     }

@@ -179,7 +179,7 @@ public class button_loginok : MonoBehaviour {
 		WWW internet=new WWW("http://www.google.com/");
 		yield return internet;
 		if(internet.error!=null){
-			BGM.Log("HTML ERROR : "+internet.url.ToString()+" / "+internet.error.ToString());
+			BGM.Log("HTML ERROR : "+internet.url+" / "+internet.error);
 			time=4;
 		}
 		else{

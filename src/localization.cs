@@ -1,12 +1,10 @@
 using UnityEngine;
-using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
 public class localization : MonoBehaviour
 {
 	private TextAsset mytexts;
 	private static string[] myList;
-	private static Dictionary<string,int> cp;
 
 	void Awake()
 	{		
@@ -15,7 +13,7 @@ public class localization : MonoBehaviour
 
 	void ReloadTexts()
 	{
-		long currentlanguage;
+		int currentlanguage;
 	
 		if (PlayerPrefs.HasKey("currentlanguage") == false)
 		{
@@ -160,9 +158,7 @@ public class localization : MonoBehaviour
 			if (myList[i].StartsWith(key + "="))
 			{
 						int pos = myList[i].IndexOf('=');
-						string string2 = myList[i].Substring(pos+1);
-		
-				return string2;			
+				return myList[i].Substring(pos+1);			
 			}
 		}		
 		return ("Error In Languagefile : "+key);

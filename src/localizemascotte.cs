@@ -1,10 +1,7 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class localizemascotte : MonoBehaviour
 {
-	private static Dictionary<string,int> cq;
-	private static Dictionary<string,int> cr;
 
 	void Awake()
 	{
@@ -29,12 +26,10 @@ public class localizemascotte : MonoBehaviour
 		
 		if (gameObject.name == "sunny_laby")
 		{
-			mylanguage = Application.systemLanguage;
 				mysprite.SetSprite(mysprite.GetSpriteIdByName("sunny_mrskylab"));
 		}
 		if (gameObject.name == "sunny")
 		{
-			mylanguage = Application.systemLanguage;
 				mysprite.SetSprite(mysprite.GetSpriteIdByName("sunny"));
 		}
 		

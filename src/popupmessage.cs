@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class popupmessage : MonoBehaviour
 {
-	public static long errortype;
+	public static int errortype;
 
 	public static GameObject PopupMessage = null;
 	

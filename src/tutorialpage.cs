@@ -332,8 +332,8 @@ public class tutorialpage : MonoBehaviour
                         temppos.y = 0;
                     // While dragging, the page is limited to 0 to 8.1. During momentum the upper
                     // limit is 7.6.
-                    if (temppos.y > 08.1f)
-                        temppos.y =08.1f;
+                    if (temppos.y > 8.1f)
+                        temppos.y =8.1f;
                     vscrolldef = vtravel;
                     scrollingpage.transform.localPosition = temppos;
 
@@ -354,8 +354,8 @@ public class tutorialpage : MonoBehaviour
                     temppos.y += vscrolldef;
                     if (temppos.y < 0)
                         temppos.y = 0;
-                    if (temppos.y > 07.6f)
-                        temppos.y = 07.6f;
+                    if (temppos.y > 7.6f)
+                        temppos.y = 7.6f;
                     vscrolldef *= 0.95f;
                     scrollingpage.transform.localPosition = temppos;
                 }
