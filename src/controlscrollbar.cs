@@ -30,7 +30,7 @@ public class controlscrollbar : MonoBehaviour
 	float screenwidth;
 	GameObject[] currenticons;
 	GameObject scrollbg;
-		GameObject @dynamic;
+		GameObject dynamic;
 		public static GameObject guest;
 		GameObject logon;
 		GameObject logout;
@@ -68,8 +68,8 @@ logon=HelperOblatraMenu.FindInChildren(this.gameObject.transform.parent.gameObje
  
         m_ViewCamera = GameObject.Find("Main Camera").camera;
          scrollbg= GameObject.Find("scrollbgbar");
-         @dynamic= HelperOblatraMenu.FindInChildren(this.gameObject, "dynamic");
-        @dynamic.SetActiveRecursively(false);
+         dynamic= HelperOblatraMenu.FindInChildren(this.gameObject, "dynamic");
+        dynamic.SetActiveRecursively(false);
           guest= HelperOblatraMenu.FindInChildren(this.gameObject, "guest");
 	
 	Vector3 screenedge;
@@ -356,7 +356,7 @@ else
 	for( i=0; i<currentnperso; i++)
     {
 
-    currenticons[i] = Instantiate(@dynamic) as GameObject;
+    currenticons[i] = Instantiate(dynamic) as GameObject;
                     currenticons[i].SetActiveRecursively(true);
 					  currenticons[i].transform.parent=this.gameObject.transform;
 
